@@ -25,6 +25,15 @@ public class FireLeft :  MonoBehaviour {
            opponent ="Player1";
     }
 
+    public void Update()
+    {
+        if(this.tag == player+"FireLeft" && Input.GetMouseButtonDown(0))
+        {
+            audio.PlayOneShot(laserSound);
+            GameMenu.playerController.activePlayer.isFired = 1;
+        }
+    }
+
 	public void Main () {}
 
 } // FireLeft class

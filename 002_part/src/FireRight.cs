@@ -24,6 +24,15 @@ public class FireRight :  MonoBehaviour {
            opponent ="Player1";
     }
 
+    public void Update()
+    {
+        if(this.tag == player+"FireRight" && Input.GetMouseButtonDown(0))
+        {
+            audio.PlayOneShot(laserSound);
+            GameMenu.playerController.activePlayer.isFired = 1;
+        }
+    }
+
 	public void Main () {}
 
 } // FireRight class

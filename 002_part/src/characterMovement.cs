@@ -100,9 +100,11 @@ public class characterMovement : MonoBehaviour
 			((Behaviour)GameObject.FindWithTag("Player1").GetComponent("ConnectionManager")).enabled = false;
 			((rotateShip)GameObject.FindWithTag("Player1Ship").GetComponent(typeof(rotateShip))).enabled = false;
 			
-			//disable unused bot agents
+			//disable unused bot agents, unless the other player's run already did
 			for (var x = (int)agentNumber + 1; x < System.Int32.Parse("5"); x++) 
 			{
+				if (!GameObject.Find("Player1Bot" + x + "Name"))
+					continue;
 				GameObject.Find("Player1Bot" + x + "Name").SetActiveRecursively(false);
 				GameObject.Find("Player2Bot" + x + "Name").SetActiveRecursively(false);
 				GameObject.FindWithTag("Player1Bot" + x + "Ship").SetActiveRecursively(false);
