@@ -124,7 +124,7 @@ public class LevelTests : GameTest
         Level("Player1");
         Run("mouse");
         Assert.Equal(1, GameMenu.playerController.activePlayer.isFired);
-        Assert.Contains("[sound] laserSound", Output);
+        Assert.Equal(3, Output.Split("[sound] laserSound").Length);
         for (int i = 0; i < 9; i++)
             Run("mouse");
         Assert.Contains("opponent is destroyed", Script<Log>("Player1").gameLog);

@@ -36,6 +36,16 @@ public class LobbyTests : GameTest
         Run("click Join Game", "type Player Name: Bob", "type Connect Game: Duel", "pick Space Craft: 1", "click Join");
     }
 
+    // The level is asked for but not loaded, so that quit still closes the waiting room's listeners.
+    void StartLoadsLevel2(int port)
+    {
+        game.Command("click Start");
+        Engine.Frame();
+        Assert.Equal(2, Engine.LevelToLoad);
+        Engine.LevelToLoad = -1;
+        Until(() => Output.Contains(port + " <- START"));
+    }
+
     [Fact]
     public void MainMenuOpensTheFormsAndQuits()
     {
@@ -107,11 +117,7 @@ public class LobbyTests : GameTest
 
         Until(() => Screen.Contains("Label \"Bob \"\nBox \"READY\""));
         Assert.Equal(1, GameMenu.playerController.otherPlayer.spacecraftId);
-        game.Command("click Start");
-        Engine.Frame();
-        Assert.Equal(2, Engine.LevelToLoad);
-        Engine.LevelToLoad = -1; // left in the lobby, whose listeners quit closes
-        Until(() => Output.Contains("20000 <- START"));
+        StartLoadsLevel2(20000);
     }
 
     [Fact]
@@ -132,11 +138,7 @@ public class LobbyTests : GameTest
         Assert.Equal(("Alice", 2, 1, "2"), (pc.otherPlayer.playerName, pc.otherPlayer.spacecraftId, pc.mapId, pc.agentNumber));
         Assert.Equal(new[] { "Player2Bot1Ship", "Player2Bot2Ship" }, pc.allyBots.Keys);
         Assert.Equal(new[] { "Player1Bot1Ship", "Player1Bot2Ship" }, pc.enemyBots.Keys);
-        game.Command("click Start");
-        Engine.Frame();
-        Assert.Equal(2, Engine.LevelToLoad);
-        Engine.LevelToLoad = -1; // left in the lobby, whose listeners quit closes
-        Until(() => Output.Contains("30000 <- START"));
+        StartLoadsLevel2(30000);
     }
 
     [Fact]
