@@ -23,13 +23,12 @@ static class Program
 
         while (!game.Over)
         {
+            game.Frame();
+            Thread.Sleep(33);
             if (game.Ready && lines.TryTake(out string line))
                 game.Command(line);
             else if (game.Ready && lines.IsCompleted)
                 game.Command("quit");
-            if (!game.Over)
-                game.Frame();
-            Thread.Sleep(33);
         }
         Environment.Exit(0);
     }
