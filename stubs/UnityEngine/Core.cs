@@ -22,16 +22,17 @@ namespace UnityEngine
 
         public static implicit operator bool(Object o) => !ReferenceEquals(o, null);
 
-        // Clones the original's object, its components and children; the clone is active even
-        // where the original, a prefab, is kept inactive out of the scene.
+        // Clones the component's object, its components and children, and gives the clone's
+        // component; the clone is active even where the original, a prefab, is kept inactive out
+        // of the scene.
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
         {
-            GameObject source = original as GameObject ?? ((Component)original).gameObject;
+            GameObject source = ((Component)original).gameObject;
             GameObject copy = source.Clone(null);
             copy.active = true;
             copy.transform.position = position;
             copy.transform.rotation = rotation;
-            return original is GameObject ? copy : copy.components[source.components.IndexOf((Component)original)];
+            return copy.components[source.components.IndexOf((Component)original)];
         }
     }
 
@@ -44,7 +45,6 @@ namespace UnityEngine
         public AudioSource audio => GetComponent<AudioSource>();
 
         public T GetComponent<T>() where T : Component => gameObject.GetComponent<T>();
-        public Component GetComponent(Type type) => gameObject.GetComponent(type);
         public Component GetComponent(string type) => gameObject.GetComponent(type);
 
         internal virtual Component Copy() => (Component)MemberwiseClone();
