@@ -271,7 +271,7 @@ namespace UnityEngine
                 }
             foreach (var s in Live<MonoBehaviour>().Where(Running))
                 Call(s, "Update");
-            foreach (var s in Live<MonoBehaviour>().Where(s => s.gameObject.activeInHierarchy))
+            foreach (var s in Live<MonoBehaviour>())
                 s.RunCoroutines();
             GUI.Drawn = new List<string>();
             foreach (var s in Live<MonoBehaviour>().Where(Running))
