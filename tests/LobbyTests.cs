@@ -76,10 +76,12 @@ public class LobbyTests : GameTest
         Assert.Contains("Exception Occurred", Output);
     }
 
-    [Fact]
-    public void EmptyAgentNumberBecomesZero()
+    [Theory]
+    [InlineData("")]
+    [InlineData("x")]
+    public void AgentNumberOtherThanADigitBecomesZero(string agents)
     {
-        CreateGame("");
+        CreateGame(agents);
         Assert.Equal("0", GameMenu.playerController.agentNumber);
         Assert.Empty(GameMenu.playerController.allyBots);
         Until(() => Output.Contains("READY -> 20001"));
@@ -118,6 +120,7 @@ public class LobbyTests : GameTest
         Until(() => Screen.Contains("Label \"Bob \"\nBox \"READY\""));
         Assert.Equal(1, GameMenu.playerController.otherPlayer.spacecraftId);
         StartLoadsLevel2(20000);
+        Assert.False(Menu.GetComponent<WaitGame>().enabled);
     }
 
     [Fact]
@@ -173,6 +176,19 @@ public class LobbyTests : GameTest
         sender.stopWorking();
         receiver.stopWorking();
         Assert.Equal(("request", "reply"), (receiver.comingData, sender.comingData));
+
+        // Stopped while it sends or waits for a reply, the sender's worker ends without an unhandled
+        // exception; the stop can land before or during the read, so it is tried a few times.
+        var silent = new TcpListener(IPAddress.Loopback, 50000);
+        silent.Start();
+        for (int i = 0; i < 3; i++)
+        {
+            var waiting = new TcpInstantSender("127.0.0.1", 50000);
+            waiting.sendAndGetData("request");
+            waiting.stopWorking();
+        }
+        silent.Stop();
+        Assert.DoesNotContain("Unhandled", Output);
     }
 
     [Fact]

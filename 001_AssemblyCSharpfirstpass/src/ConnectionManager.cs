@@ -133,7 +133,7 @@ public class ConnectionManager : MonoBehaviour
         {
             byte[] receiveBytes = receiveConnection.Receive(ref RemoteIpEndPoint);
             comingData = Encoding.ASCII.GetString(receiveBytes);
-            newDataArrived = true;
+            newDataArrived = comingData != "exit";
 
             if (comingData == "exit")
             {

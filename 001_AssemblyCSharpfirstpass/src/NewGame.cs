@@ -91,7 +91,8 @@ public class NewGame : MonoBehaviour
         PlayerPrefs.SetString("GameName", gameName);
 
         GUI.Box(new Rect(10, 70, 100, 25), "Agent Number:");
-        // The one-character limit leaves a single digit from 0 to 9, or an empty entry.
+        // The one-character limit leaves a single character; Create Game turns anything but a
+        // digit from 0 to 9 into 0.
         agentNumber = GUI.TextField(new Rect(120, 70, 20, 25), agentNumber, 1);
 
         GUI.Box(new Rect(10, 120, 100, 25), "Difficulty:");
@@ -125,7 +126,8 @@ public class NewGame : MonoBehaviour
             
             
             //------------------------ danger ------------------------------------
-            if (this.agentNumber == String.Empty)
+            int agents;
+            if (!Int32.TryParse(this.agentNumber, out agents))
             {
                 this.agentNumber = "0";
             }

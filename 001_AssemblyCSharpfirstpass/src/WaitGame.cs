@@ -118,8 +118,8 @@ public class WaitGame : MonoBehaviour
             audio.PlayOneShot(buttonAudio);
 
             // switch GameUI to PlayUI
-            WaitGameFromJoin wgfj = GetComponent<WaitGameFromJoin>();
-            wgfj.enabled = false;
+            WaitGame wg = GetComponent<WaitGame>();
+            wg.enabled = false;
             TcpInstantSender tis = new TcpInstantSender("localhost", 20000);
             tis.sendData(GameEvent.START_TYPE);
 

@@ -235,7 +235,7 @@ namespace UnityEngine
             // ends that thread only.
             System.Runtime.ExceptionServices.ExceptionHandling.SetUnhandledExceptionHandler(e =>
             {
-                Debug.Log(e.GetType().Name + ": " + e.Message);
+                Debug.Log("Unhandled " + e.GetType().Name + ": " + e.Message);
                 return true;
             });
         }

@@ -59,7 +59,7 @@ namespace AssemblyCSharpfirstpass
         {
             try
             {
-                TcpClient clientSocket = tcpListener.AcceptTcpClient();
+                using TcpClient clientSocket = tcpListener.AcceptTcpClient();
                 stream = clientSocket.GetStream();
                 Byte[] bytesFrom = new Byte[1024];
                 String dataFromClient = String.Empty;
@@ -89,7 +89,7 @@ namespace AssemblyCSharpfirstpass
         {
             try
             {
-                TcpClient clientSocket = tcpListener.AcceptTcpClient();
+                using TcpClient clientSocket = tcpListener.AcceptTcpClient();
                 stream = clientSocket.GetStream();
                 Byte[] bytesFrom = new Byte[1024];
                 String dataFromClient = String.Empty;

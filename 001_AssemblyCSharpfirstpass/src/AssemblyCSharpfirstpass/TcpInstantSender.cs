@@ -55,19 +55,26 @@ namespace AssemblyCSharpfirstpass
 
         public void sendAndListenThread(string msg)
         {
-            Byte[] sendBytes = Encoding.ASCII.GetBytes(msg);
-            stream.Write(sendBytes, 0, sendBytes.Length);
-            stream.Flush();
+            try
+            {
+                Byte[] sendBytes = Encoding.ASCII.GetBytes(msg);
+                stream.Write(sendBytes, 0, sendBytes.Length);
+                stream.Flush();
 
-            // start lister too --- RPC
-            Byte[] bytesFrom = new Byte[102400];
-            String dataFromClient = String.Empty;
-            int noOfBytesRead = stream.Read(bytesFrom, 0, bytesFrom.Length);
-            dataFromClient = System.Text.Encoding.ASCII.GetString(bytesFrom, 0, noOfBytesRead);
+                // start lister too --- RPC
+                Byte[] bytesFrom = new Byte[102400];
+                String dataFromClient = String.Empty;
+                int noOfBytesRead = stream.Read(bytesFrom, 0, bytesFrom.Length);
+                dataFromClient = System.Text.Encoding.ASCII.GetString(bytesFrom, 0, noOfBytesRead);
 
-            print(dataFromClient);
-            this.comingData = dataFromClient;
-            this.newData = true;
+                print(dataFromClient);
+                this.comingData = dataFromClient;
+                this.newData = true;
+            }
+            catch (Exception e)
+            {
+                print(e);
+            }
         }
     }
 }
