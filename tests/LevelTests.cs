@@ -58,9 +58,10 @@ public class LevelTests : GameTest
         Assert.InRange(Find("Player1OuterCoreRight").particleEmitter.maxSize, 59.8f, 59.95f);
 
         Run("key p");
-        float z = Position("Player1").z;
-        Frames(3);
-        Assert.Equal((true, 0f, z), (flight.pauseFlag, Time.timeScale, Position("Player1").z));
+        Vector3 paused = Position("Player1");
+        Run("key right 3");
+        Frames(2);
+        Assert.Equal((true, 0f, paused), (flight.pauseFlag, Time.timeScale, Position("Player1")));
         Run("key p");
         Assert.Equal((false, 1f), (flight.pauseFlag, Time.timeScale));
     }
@@ -84,7 +85,8 @@ public class LevelTests : GameTest
         Frames(49);
         Assert.Equal(45, roll.angle);
         Assert.Equal(50 * 50f / 30, Find("Player1").transform.eulerAngles.y, 1);
-        Assert.True(Position("Player1").x > x + 400);
+        // About 199 of it from flying the turn at 200 a second, the rest from the strafe at speed/10 a second.
+        Assert.Equal(210, Position("Player1").x - x, 0);
         Frames(45);
         Assert.Equal(0, roll.angle);
     }
@@ -119,9 +121,15 @@ public class LevelTests : GameTest
     static void IPEndPointAny(out System.Net.IPEndPoint any) => any = new System.Net.IPEndPoint(System.Net.IPAddress.Any, 0);
 
     [Fact]
-    public void TenHitsDestroyTheOpponentAndTheCountRestarts()
+    public void TenHitsDestroyEitherShipAndTheCountRestarts()
     {
         Level("Player1");
+        GameMenu.playerController.otherPlayer.isFired = 1;
+        Frames(10);
+        GameMenu.playerController.otherPlayer.isFired = 0;
+        Until(() => Output.Contains("[explosion] size 5000 at"));
+        Assert.Equal(10, Script<Hit>("Player2FireLeft").countDown);
+
         Run("mouse");
         Assert.Equal(1, GameMenu.playerController.activePlayer.isFired);
         Assert.Equal(3, Output.Split("[sound] laserSound").Length);
@@ -129,7 +137,7 @@ public class LevelTests : GameTest
             Run("mouse");
         Assert.Contains("opponent is destroyed", Script<Log>("Player1").gameLog);
         Assert.Equal(10, Script<Hit>("Player1FireLeft").countDown);
-        Until(() => Output.Contains("[explosion] size 5000 at"));
+        Until(() => Output.Split("[explosion] size 5000 at").Length == 5);
         Assert.Contains("[explosion] size 100 at", Output);
     }
 

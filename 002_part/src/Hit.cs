@@ -81,13 +81,13 @@ public void Update() {
    if(this.tag == opponent+"FireLeft" || this.tag ==opponent+ "FireRight")
    if(GameMenu.playerController.otherPlayer.isFired == 1  && Physics.SphereCast(ray,50,out hit,100000,layerMask2)) {
 
-     if(object.Equals(hit.collider.tag, opponentShip))
+     if(object.Equals(hit.collider.tag, player+"Ship"))
         countDown--;
 
    if (countDown==0)
      {
         StartCoroutine( fire(hit.point,explosionPrefab,5000) );
-
+        countDown = 10;
      }
       else
       {

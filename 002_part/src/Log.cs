@@ -17,6 +17,7 @@ public class Log : MonoBehaviour {
 
         public void Start()
 		{
+                Main();
                 logs = new string[5];
 
                 // get record of ship or weapon

@@ -55,6 +55,7 @@ public class characterMovement : MonoBehaviour
 
 	public virtual void  Start ()
 	{
+		Main();
 		// The tag decides which half of the scene is kept; a tag other than Player1 or Player2
 		// skips all the disabling below.
 		player = GameMenu.playerController.activePlayer.playerTag;

@@ -66,7 +66,7 @@ public class rotateShip : UnityEngine.MonoBehaviour
 						this.angle++;
 					}
 					int move = ((characterMovement) (UnityEngine.GameObject.FindWithTag(((string) Boo.Lang.Runtime.RuntimeServices.Coerce(this.player, typeof(string)))) as UnityEngine.GameObject).GetComponent(typeof(characterMovement))).speed / 10;
-					(UnityEngine.GameObject.FindWithTag(((string) Boo.Lang.Runtime.RuntimeServices.Coerce(this.player, typeof(string)))) as UnityEngine.GameObject).transform.Translate((float) move, (float) 0, (float) 0);
+					((UnityEngine.CharacterController) (UnityEngine.GameObject.FindWithTag(((string) Boo.Lang.Runtime.RuntimeServices.Coerce(this.player, typeof(string)))) as UnityEngine.GameObject).GetComponent(typeof(UnityEngine.CharacterController))).Move((UnityEngine.GameObject.FindWithTag(((string) Boo.Lang.Runtime.RuntimeServices.Coerce(this.player, typeof(string)))) as UnityEngine.GameObject).transform.right * (move * UnityEngine.Time.deltaTime));
 				}
 				else
 				{
@@ -77,7 +77,7 @@ public class rotateShip : UnityEngine.MonoBehaviour
 						this.angle--;
 					}
 					int move = ((characterMovement) (UnityEngine.GameObject.FindWithTag(((string) Boo.Lang.Runtime.RuntimeServices.Coerce(this.player, typeof(string)))) as UnityEngine.GameObject).GetComponent(typeof(characterMovement))).speed / 10;
-					(UnityEngine.GameObject.FindWithTag(((string) Boo.Lang.Runtime.RuntimeServices.Coerce(this.player, typeof(string)))) as UnityEngine.GameObject).transform.Translate((float) -move, (float) 0, (float) 0);
+					((UnityEngine.CharacterController) (UnityEngine.GameObject.FindWithTag(((string) Boo.Lang.Runtime.RuntimeServices.Coerce(this.player, typeof(string)))) as UnityEngine.GameObject).GetComponent(typeof(UnityEngine.CharacterController))).Move((UnityEngine.GameObject.FindWithTag(((string) Boo.Lang.Runtime.RuntimeServices.Coerce(this.player, typeof(string)))) as UnityEngine.GameObject).transform.right * (-move * UnityEngine.Time.deltaTime));
 				}
 			}
 		}
