@@ -95,8 +95,8 @@ public class JoinGame : MonoBehaviour
             GetComponent<AudioSource>().PlayOneShot(buttonAudio);
             JoinGame joinGame = GetComponent<JoinGame>();
             joinGame.enabled = false;
-            WaitGameFromJoin wgcrFromNewGame = GetComponent<WaitGameFromJoin>();
-            wgcrFromNewGame.enabled = true;
+            WaitGameFromJoin waitGameFromJoin = GetComponent<WaitGameFromJoin>();
+            waitGameFromJoin.enabled = true;
 
 
             GameMenu.playerController.gameName = gameName;

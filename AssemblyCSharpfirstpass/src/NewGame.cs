@@ -141,26 +141,26 @@ public class NewGame : MonoBehaviour
             GameMenu.playerController.mapId = this.imageInt;
             GameMenu.playerController.activePlayer = hostPlayer;
 
-            // create the other client player in grand child mode
-            GlobalUser grandChildUser = new GlobalUser();
+            // create the other client player, the guest
+            GlobalUser guestPlayer = new GlobalUser();
             GameMenu.playerController.gameName = this.gameName;
-            grandChildUser.playerTag = "Player2";
-            grandChildUser.porticoReceivePort= 2009;
-            grandChildUser.porticoSendPort = 2010;
-            grandChildUser.setTag();
+            guestPlayer.playerTag = "Player2";
+            guestPlayer.porticoReceivePort= 2009;
+            guestPlayer.porticoSendPort = 2010;
+            guestPlayer.setTag();
             // The other player starts NOT_READY; WaitGame enables its Start button only after a
             // NEW_PLAYER message sets this to READY.
-            grandChildUser.status = model.GameEvent.NOT_READY;
+            guestPlayer.status = model.GameEvent.NOT_READY;
 
 
-            GameMenu.playerController.otherPlayer = grandChildUser;
+            GameMenu.playerController.otherPlayer = guestPlayer;
 
             //send create game event
-            string gameEving = GameMenu.playerController.createGameEvent();
+            string createEventJSON = GameMenu.playerController.createGameEvent();
             // The constructor makes the connection, so with nothing listening on port 20000 this
             // block throws here and the bots below are not registered.
             TcpInstantSender tis = new TcpInstantSender("localhost", 20000);
-            tis.sendData(gameEving);
+            tis.sendData(createEventJSON);
 
             // we should register these agets as actors
             for (int i = 1; i <= Convert.ToInt32((this.agentNumber)); i++)

@@ -57,9 +57,9 @@ public class WaitGame : MonoBehaviour
             gameEvent.mapId = GameMenu.playerController.mapId;
             gameEvent.nickName = GameMenu.playerController.activePlayer.playerName;
             gameEvent.spacecraftId = GameMenu.playerController.activePlayer.spacecraftId;
-            string gameEvenString = gameEvent.serializeToJSON();
+            string gameEventString = gameEvent.serializeToJSON();
             // The reply is sent back on the joiner's connection right after its message is read.
-            this.gameChannel.getAndSendData(gameEvenString);
+            this.gameChannel.getAndSendData(gameEventString);
         }
 
         // wait for the other player to join

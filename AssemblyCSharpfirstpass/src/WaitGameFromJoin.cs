@@ -57,8 +57,8 @@ public class WaitGameFromJoin : MonoBehaviour
             gameEvent.eventType = GameEvent.NEW_PLAYER;
             gameEvent.nickName = GameMenu.playerController.activePlayer.playerName;
             gameEvent.spacecraftId = GameMenu.playerController.activePlayer.spacecraftId;
-            string gameEvenString = gameEvent.serializeToJSON();
-            this.gameChannel.sendAndGetData(gameEvenString);
+            string gameEventString = gameEvent.serializeToJSON();
+            this.gameChannel.sendAndGetData(gameEventString);
         }
 
         if (this.userInitiatedGameChannel && this.gameChannel.newData)
