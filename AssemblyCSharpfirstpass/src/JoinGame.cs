@@ -51,11 +51,11 @@ public class JoinGame : MonoBehaviour
 
 
 
-            string path = string.Format("executable\\eleron");
+            string path = "executable\\eleron";
             proc = new Process();
             proc.StartInfo.WorkingDirectory = path;
             proc.StartInfo.FileName = "eleron_win32.bat";
-            proc.StartInfo.Arguments = string.Format("execute U");
+            proc.StartInfo.Arguments = "execute U";
             proc.StartInfo.CreateNoWindow = true;
             proc.Start();
 
@@ -64,7 +64,7 @@ public class JoinGame : MonoBehaviour
         }
         catch (System.Exception e)
         {
-            Console.WriteLine("Exception Occurred :{0},{1}", e.Message, e.StackTrace.ToString());
+            Console.WriteLine("Exception Occurred :{0},{1}", e.Message, e.StackTrace);
         }
 
 

@@ -39,7 +39,7 @@ public class MenuConnection : MonoBehaviour {
         ipEp = new IPEndPoint(IPAddress.Parse(ServerIP), PORT);
         sendEp = new IPEndPoint(IPAddress.Parse(ServerIP), 0);
 
-        remote = (EndPoint)(sendEp);
+        remote = sendEp;
 
         data = new byte[1024];
 

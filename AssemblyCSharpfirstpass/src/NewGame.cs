@@ -58,21 +58,20 @@ public class NewGame : MonoBehaviour
         System.Diagnostics.Process p = null;
         try
         {
-            // Format without arguments returns the text unchanged, and the relative folder
-            // resolves against the current directory. A launch failure is only written to the
-            // console, so the form still opens.
-            string path = System.String.Format(@"executable\eleron");
+            // The relative folder resolves against the current directory. A launch failure is only
+            // written to the console, so the form still opens.
+            string path = @"executable\eleron";
             p = new System.Diagnostics.Process();
             p.StartInfo.WorkingDirectory = path;
             p.StartInfo.FileName = "eleron_win32.bat";
-            p.StartInfo.Arguments = System.String.Format(@"execute H");
+            p.StartInfo.Arguments = @"execute H";
             p.StartInfo.CreateNoWindow = true;
 
             p.Start();
         }
         catch (Exception Ex)
         {
-            Console.WriteLine("Exception Occurred :{0},{1}", Ex.Message, Ex.StackTrace.ToString());
+            Console.WriteLine("Exception Occurred :{0},{1}", Ex.Message, Ex.StackTrace);
         }
     }
 
@@ -163,7 +162,7 @@ public class NewGame : MonoBehaviour
             tis.sendData(createEventJSON);
 
             // we should register these agets as actors
-            for (int i = 1; i <= Convert.ToInt32((this.agentNumber)); i++)
+            for (int i = 1; i <= Convert.ToInt32(this.agentNumber); i++)
             {
                 // agent1-2-3 //bots for ally
                 model.UserData ud = new model.UserData();
@@ -171,7 +170,7 @@ public class NewGame : MonoBehaviour
                 GameMenu.playerController.allyBots.Add(ud.id, ud);
             }
 
-            for (int i = 1; i <= Convert.ToInt32((this.agentNumber)); i++)
+            for (int i = 1; i <= Convert.ToInt32(this.agentNumber); i++)
             {
                 // agent1-2-3 //bots for enemy
                 model.UserData ud = new model.UserData();

@@ -84,7 +84,7 @@ public class WaitGameFromJoin : MonoBehaviour
             {
                 isBotsCreated = true;
                 // we should register these agets as actors
-                for (int i = 1; i <= Convert.ToInt32((GameMenu.playerController.agentNumber)); i++)
+                for (int i = 1; i <= Convert.ToInt32(GameMenu.playerController.agentNumber); i++)
                 {
                     // agent1-2-3 //bots for ally
                     model.UserData ud = new model.UserData();
@@ -92,7 +92,7 @@ public class WaitGameFromJoin : MonoBehaviour
                     GameMenu.playerController.allyBots.Add(ud.id, ud);
                 }
             
-                for (int i = 1; i <= Convert.ToInt32((GameMenu.playerController.agentNumber)); i++)
+                for (int i = 1; i <= Convert.ToInt32(GameMenu.playerController.agentNumber); i++)
                 {
                     // agent1-2-3 //bots for enemy
                     model.UserData ud = new model.UserData();

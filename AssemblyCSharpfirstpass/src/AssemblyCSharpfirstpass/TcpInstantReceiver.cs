@@ -27,9 +27,8 @@ namespace AssemblyCSharpfirstpass
 
         public TcpInstantReceiver(string ip, int port)
         {
-            int PORT_NO = port;
             IPAddress localAdd = IPAddress.Parse(ip);
-            tcpListener = new TcpListener(localAdd, PORT_NO);
+            tcpListener = new TcpListener(localAdd, port);
             tcpListener.Start();
             newData = false;
         }
