@@ -6,12 +6,11 @@ public class Log : MonoBehaviour {
 		public bool flag;
 
         public void OnGUI() {
-            bool buttonClicked = true;
             // Make a button. We pass in a rect defining where it is on the screen and the text to display on it.
             if(GUI.Button(new Rect(0,Screen.height - 20,40,20),"Logs")){
-                if(flag==buttonClicked) flag = false;else flag=true;
+                if(flag) flag = false;else flag=true;
             }
-            if(flag==buttonClicked)
+            if(flag)
                 GUI.Box(new Rect(0,Screen.height-50,Screen.width,100),gameLog);
         }
 
@@ -19,9 +18,6 @@ public class Log : MonoBehaviour {
 		{
                 Main();
                 logs = new string[5];
-
-                // get record of ship or weapon
-                string daa = PlayerPrefs.GetString("player");
 
 		}
 

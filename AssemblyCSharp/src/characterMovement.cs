@@ -77,7 +77,7 @@ public class characterMovement : MonoBehaviour
 			((rotateShip)GameObject.FindWithTag("Player2Ship").GetComponent(typeof(rotateShip))).enabled = false;
 			
 			//disable unused bot agents
-			for (var x = (int)agentNumber + 1; x < System.Int32.Parse("5"); x++) 
+			for (var x = (int)agentNumber + 1; x < 5; x++) 
 			{
 				// Bots run from agentNumber+1 up to 4: with agentNumber 2, bots 3 and 4 of both
 				// sides and their name labels are switched off.
@@ -102,7 +102,7 @@ public class characterMovement : MonoBehaviour
 			((rotateShip)GameObject.FindWithTag("Player1Ship").GetComponent(typeof(rotateShip))).enabled = false;
 			
 			//disable unused bot agents, unless the other player's run already did
-			for (var x = (int)agentNumber + 1; x < System.Int32.Parse("5"); x++) 
+			for (var x = (int)agentNumber + 1; x < 5; x++) 
 			{
 				if (!GameObject.Find("Player1Bot" + x + "Name"))
 					continue;
@@ -126,7 +126,7 @@ public class characterMovement : MonoBehaviour
 		((playername)GameObject.Find("Player2NameText").GetComponent(typeof(playername))).enabled = true;
 		
 		// Enables labels only for bots 1 through agentNumber, the ones left active above.
-		for (var x = 1; x < (System.Int32.Parse(agentNumber + "") + 1); x++)
+		for (var x = 1; x < (int)agentNumber + 1; x++)
 		{
 			((playername)GameObject.Find("Player1Bot" + x + "Name").GetComponent(typeof(playername))).enabled = true;
 			((playername)GameObject.Find("Player2Bot" + x + "Name").GetComponent(typeof(playername))).enabled = true;
@@ -138,7 +138,6 @@ public class characterMovement : MonoBehaviour
 
 	public virtual void  Update ()
 	{
-		bool flag = true;
 		if (Input.GetKeyDown("space"))
 			spaceCheck = 1;
 		if (Input.GetKeyUp("space"))
@@ -162,7 +161,7 @@ public class characterMovement : MonoBehaviour
 				pauseFlag = true;
 				Time.timeScale = 0;
 			}
-			else if (pauseFlag == flag)
+			else if (pauseFlag)
 			{
 				pauseFlag = false;
 				Time.timeScale = 1;

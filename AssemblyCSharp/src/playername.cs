@@ -95,7 +95,7 @@ public class playername : MonoBehaviour
 					GameObject.Find("Player1NameText").guiText.enabled = false;
 			}
 			
-			for (var x = 1; x < (System.Int32.Parse(agentNumber + "") + 1); x++) 
+			for (var x = 1; x < agentNumber + 1; x++) 
 			{
 				if (GameObject.FindWithTag("Player1Bot" + x + "Ship").renderer.isVisible)
 					GameObject.Find("Player1Bot" + x + "Name").guiText.enabled = true;

@@ -19,7 +19,7 @@ public class rotateShip : UnityEngine.MonoBehaviour
 		this.horizontalInput = UnityEngine.Input.GetAxisRaw("Horizontal");
 		UnityEngine.Vector3 forward = this.transform.forward;
 		UnityEngine.Vector3 right = this.transform.right;
-		if ((UnityEngine.Input.GetKey("q") || UnityEngine.Input.GetKey("e")))
+		if (UnityEngine.Input.GetKey("q") || UnityEngine.Input.GetKey("e"))
 		{
 			keyPressed = true;
 		}
@@ -28,29 +28,29 @@ public class rotateShip : UnityEngine.MonoBehaviour
 			if (UnityEngine.Input.GetKey("e"))
 			{
 				this.angle++;
-				(UnityEngine.GameObject.FindWithTag(((string) Boo.Lang.Runtime.RuntimeServices.Coerce(Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator("op_Addition", this.player, "Ship"), typeof(string)))) as UnityEngine.GameObject).transform.Rotate((float) 1, (float) 0, (float) 0);
+				UnityEngine.GameObject.FindWithTag((string) Boo.Lang.Runtime.RuntimeServices.Coerce(Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator("op_Addition", this.player, "Ship"), typeof(string))).transform.Rotate(1, 0, 0);
 			}
 			if (UnityEngine.Input.GetKey("q"))
 			{
 				this.angle--;
-				(UnityEngine.GameObject.FindWithTag(((string) Boo.Lang.Runtime.RuntimeServices.Coerce(Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator("op_Addition", this.player, "Ship"), typeof(string)))) as UnityEngine.GameObject).transform.Rotate((float) -1, (float) 0, (float) 0);
+				UnityEngine.GameObject.FindWithTag((string) Boo.Lang.Runtime.RuntimeServices.Coerce(Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator("op_Addition", this.player, "Ship"), typeof(string))).transform.Rotate(-1, 0, 0);
 			}
 		}
 		else
 		{
 			if (Boo.Lang.Runtime.RuntimeServices.EqualityOperator(this.horizontalInput, 0))
 			{
-				this.angle %= (int) 360;
-				if ((this.angle < (int) 0))
+				this.angle %= 360;
+				if (this.angle < 0)
 				{
-					(UnityEngine.GameObject.FindWithTag(((string) Boo.Lang.Runtime.RuntimeServices.Coerce(Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator("op_Addition", this.player, "Ship"), typeof(string)))) as UnityEngine.GameObject).transform.Rotate((float) 1, (float) 0, (float) 0);
+					UnityEngine.GameObject.FindWithTag((string) Boo.Lang.Runtime.RuntimeServices.Coerce(Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator("op_Addition", this.player, "Ship"), typeof(string))).transform.Rotate(1, 0, 0);
 					this.angle++;
 				}
 				else
 				{
-					if ((this.angle > (int) 0))
+					if (this.angle > 0)
 					{
-						(UnityEngine.GameObject.FindWithTag(((string) Boo.Lang.Runtime.RuntimeServices.Coerce(Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator("op_Addition", this.player, "Ship"), typeof(string)))) as UnityEngine.GameObject).transform.Rotate((float) -1, (float) 0, (float) 0);
+						UnityEngine.GameObject.FindWithTag((string) Boo.Lang.Runtime.RuntimeServices.Coerce(Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator("op_Addition", this.player, "Ship"), typeof(string))).transform.Rotate(-1, 0, 0);
 						this.angle--;
 					}
 				}
@@ -59,25 +59,25 @@ public class rotateShip : UnityEngine.MonoBehaviour
 			{
 				if (Boo.Lang.Runtime.RuntimeServices.ToBool(Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator("op_GreaterThan", this.horizontalInput, 0)))
 				{
-					(UnityEngine.GameObject.FindWithTag(((string) Boo.Lang.Runtime.RuntimeServices.Coerce(this.player, typeof(string)))) as UnityEngine.GameObject).transform.Rotate((float) 0, UnityEngine.Input.GetAxis("Horizontal") * UnityEngine.Time.deltaTime * 50, (float) 0, ((UnityEngine.Space) UnityEngine.Space.World));
-					if ((this.angle < (int) 45))
+					UnityEngine.GameObject.FindWithTag((string) Boo.Lang.Runtime.RuntimeServices.Coerce(this.player, typeof(string))).transform.Rotate(0, UnityEngine.Input.GetAxis("Horizontal") * UnityEngine.Time.deltaTime * 50, 0, UnityEngine.Space.World);
+					if (this.angle < 45)
 					{
-						(UnityEngine.GameObject.FindWithTag(((string) Boo.Lang.Runtime.RuntimeServices.Coerce(Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator("op_Addition", this.player, "Ship"), typeof(string)))) as UnityEngine.GameObject).transform.Rotate((float) 1, (float) 0, (float) 0);
+						UnityEngine.GameObject.FindWithTag((string) Boo.Lang.Runtime.RuntimeServices.Coerce(Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator("op_Addition", this.player, "Ship"), typeof(string))).transform.Rotate(1, 0, 0);
 						this.angle++;
 					}
-					int move = ((characterMovement) (UnityEngine.GameObject.FindWithTag(((string) Boo.Lang.Runtime.RuntimeServices.Coerce(this.player, typeof(string)))) as UnityEngine.GameObject).GetComponent(typeof(characterMovement))).speed / 10;
-					((UnityEngine.CharacterController) (UnityEngine.GameObject.FindWithTag(((string) Boo.Lang.Runtime.RuntimeServices.Coerce(this.player, typeof(string)))) as UnityEngine.GameObject).GetComponent(typeof(UnityEngine.CharacterController))).Move((UnityEngine.GameObject.FindWithTag(((string) Boo.Lang.Runtime.RuntimeServices.Coerce(this.player, typeof(string)))) as UnityEngine.GameObject).transform.right * (move * UnityEngine.Time.deltaTime));
+					int move = ((characterMovement) UnityEngine.GameObject.FindWithTag((string) Boo.Lang.Runtime.RuntimeServices.Coerce(this.player, typeof(string))).GetComponent(typeof(characterMovement))).speed / 10;
+					((UnityEngine.CharacterController) UnityEngine.GameObject.FindWithTag((string) Boo.Lang.Runtime.RuntimeServices.Coerce(this.player, typeof(string))).GetComponent(typeof(UnityEngine.CharacterController))).Move(UnityEngine.GameObject.FindWithTag((string) Boo.Lang.Runtime.RuntimeServices.Coerce(this.player, typeof(string))).transform.right * (move * UnityEngine.Time.deltaTime));
 				}
 				else
 				{
-					(UnityEngine.GameObject.FindWithTag(((string) Boo.Lang.Runtime.RuntimeServices.Coerce(this.player, typeof(string)))) as UnityEngine.GameObject).transform.Rotate((float) 0, UnityEngine.Input.GetAxis("Horizontal") * UnityEngine.Time.deltaTime * 50, (float) 0, ((UnityEngine.Space) UnityEngine.Space.World));
-					if ((this.angle > (int) -45))
+					UnityEngine.GameObject.FindWithTag((string) Boo.Lang.Runtime.RuntimeServices.Coerce(this.player, typeof(string))).transform.Rotate(0, UnityEngine.Input.GetAxis("Horizontal") * UnityEngine.Time.deltaTime * 50, 0, UnityEngine.Space.World);
+					if (this.angle > -45)
 					{
-						(UnityEngine.GameObject.FindWithTag(((string) Boo.Lang.Runtime.RuntimeServices.Coerce(Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator("op_Addition", this.player, "Ship"), typeof(string)))) as UnityEngine.GameObject).transform.Rotate((float) -1, (float) 0, (float) 0);
+						UnityEngine.GameObject.FindWithTag((string) Boo.Lang.Runtime.RuntimeServices.Coerce(Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator("op_Addition", this.player, "Ship"), typeof(string))).transform.Rotate(-1, 0, 0);
 						this.angle--;
 					}
-					int move = ((characterMovement) (UnityEngine.GameObject.FindWithTag(((string) Boo.Lang.Runtime.RuntimeServices.Coerce(this.player, typeof(string)))) as UnityEngine.GameObject).GetComponent(typeof(characterMovement))).speed / 10;
-					((UnityEngine.CharacterController) (UnityEngine.GameObject.FindWithTag(((string) Boo.Lang.Runtime.RuntimeServices.Coerce(this.player, typeof(string)))) as UnityEngine.GameObject).GetComponent(typeof(UnityEngine.CharacterController))).Move((UnityEngine.GameObject.FindWithTag(((string) Boo.Lang.Runtime.RuntimeServices.Coerce(this.player, typeof(string)))) as UnityEngine.GameObject).transform.right * (-move * UnityEngine.Time.deltaTime));
+					int move = ((characterMovement) UnityEngine.GameObject.FindWithTag((string) Boo.Lang.Runtime.RuntimeServices.Coerce(this.player, typeof(string))).GetComponent(typeof(characterMovement))).speed / 10;
+					((UnityEngine.CharacterController) UnityEngine.GameObject.FindWithTag((string) Boo.Lang.Runtime.RuntimeServices.Coerce(this.player, typeof(string))).GetComponent(typeof(UnityEngine.CharacterController))).Move(UnityEngine.GameObject.FindWithTag((string) Boo.Lang.Runtime.RuntimeServices.Coerce(this.player, typeof(string))).transform.right * (-move * UnityEngine.Time.deltaTime));
 				}
 			}
 		}
